@@ -137,7 +137,6 @@ namespace CaltaNor
             labelBusinessSystem.ForeColor = System.Drawing.Color.Navy;
             labelBusinessSystem.Location = new System.Drawing.Point(12, 15);
             labelBusinessSystem.Name = "labelBusinessSystem";
-            labelBusinessSystem.Size = new System.Drawing.Size(90, 13);
             labelBusinessSystem.TabIndex = 0;
             labelBusinessSystem.Text = "Business System:";
             // 
@@ -155,7 +154,6 @@ namespace CaltaNor
             labelHotKey.ForeColor = System.Drawing.Color.Navy;
             labelHotKey.Location = new System.Drawing.Point(12, 45);
             labelHotKey.Name = "labelHotKey";
-            labelHotKey.Size = new System.Drawing.Size(45, 13);
             labelHotKey.TabIndex = 2;
             labelHotKey.Text = "F-Key:";
             // 
@@ -164,7 +162,6 @@ namespace CaltaNor
             this.checkBoxCtrl.AutoSize = true;
             this.checkBoxCtrl.Location = new System.Drawing.Point(120, 44);
             this.checkBoxCtrl.Name = "checkBoxCtrl";
-            this.checkBoxCtrl.Size = new System.Drawing.Size(41, 17);
             this.checkBoxCtrl.TabIndex = 3;
             this.checkBoxCtrl.Text = "Ctrl";
             // 
@@ -173,7 +170,6 @@ namespace CaltaNor
             this.checkBoxAlt.AutoSize = true;
             this.checkBoxAlt.Location = new System.Drawing.Point(165, 44);
             this.checkBoxAlt.Name = "checkBoxAlt";
-            this.checkBoxAlt.Size = new System.Drawing.Size(38, 17);
             this.checkBoxAlt.TabIndex = 4;
             this.checkBoxAlt.Text = "Alt";
             // 
@@ -182,7 +178,6 @@ namespace CaltaNor
             this.checkBoxShift.AutoSize = true;
             this.checkBoxShift.Location = new System.Drawing.Point(205, 44);
             this.checkBoxShift.Name = "checkBoxShift";
-            this.checkBoxShift.Size = new System.Drawing.Size(47, 17);
             this.checkBoxShift.TabIndex = 5;
             this.checkBoxShift.Text = "Shift";
             // 
@@ -200,7 +195,6 @@ namespace CaltaNor
             labelCaptureMethod.ForeColor = System.Drawing.Color.Navy;
             labelCaptureMethod.Location = new System.Drawing.Point(12, 75);
             labelCaptureMethod.Name = "labelCaptureMethod";
-            labelCaptureMethod.Size = new System.Drawing.Size(100, 13);
             labelCaptureMethod.TabIndex = 7;
             labelCaptureMethod.Text = "Screen Capture:";
             // 
@@ -223,7 +217,6 @@ namespace CaltaNor
             this.checkBoxUseCoordinates.AutoSize = true;
             this.checkBoxUseCoordinates.Location = new System.Drawing.Point(120, 102);
             this.checkBoxUseCoordinates.Name = "checkBoxUseCoordinates";
-            this.checkBoxUseCoordinates.Size = new System.Drawing.Size(105, 17);
             this.checkBoxUseCoordinates.TabIndex = 9;
             this.checkBoxUseCoordinates.Text = "Use Coordinates";
             // 
@@ -232,7 +225,6 @@ namespace CaltaNor
             this.checkBoxHollanderScan.AutoSize = true;
             this.checkBoxHollanderScan.Location = new System.Drawing.Point(120, 125);
             this.checkBoxHollanderScan.Name = "checkBoxHollanderScan";
-            this.checkBoxHollanderScan.Size = new System.Drawing.Size(100, 17);
             this.checkBoxHollanderScan.TabIndex = 10;
             this.checkBoxHollanderScan.Text = "Hollander Scan";
             // 
@@ -241,7 +233,6 @@ namespace CaltaNor
             this.checkBoxDebug.AutoSize = true;
             this.checkBoxDebug.Location = new System.Drawing.Point(120, 148);
             this.checkBoxDebug.Name = "checkBoxDebug";
-            this.checkBoxDebug.Size = new System.Drawing.Size(58, 17);
             this.checkBoxDebug.TabIndex = 11;
             this.checkBoxDebug.Text = "Debug";
             // 

@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.Windows.Forms;
 using CaltaNor.Library;
 using CaltaNor.Properties;
@@ -29,7 +28,15 @@ namespace CaltaNor
 
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            Application.Run(new FormMain());
+            try
+            {
+                Application.Run(new FormMain());
+            }
+            catch (ObjectDisposedException) when (GlobalVariables.IsCmdRunOnce)
+            {
+                // The first run from the command line closes the main form while it loads, which
+                // Mono's Application.Run does not expect; the program ends here all the same.
+            }
         }
 
         #endregion

@@ -15,16 +15,15 @@ namespace CaltaNor.Library
         /// <summary>
         /// The height of the line of text read at a point.
         /// </summary>
-        private const int PointLineHeight = 30;
+        private const int PointLineHeight = 40;
 
         #endregion
 
         #region - Methods -
 
         /// <summary>
-        /// The handle of the active window.
+        /// The handle of the active (foreground) window.
         /// </summary>
-        /// <returns>The foreground window's handle.</returns>
         internal static long GetActiveWindowHnd()
         {
             return SafeNativeMethods.GetForegroundWindow().ToInt64();
@@ -35,7 +34,6 @@ namespace CaltaNor.Library
         /// </summary>
         /// <param name="x">The left of the text.</param>
         /// <param name="y">The middle of the line.</param>
-        /// <returns>The text found.</returns>
         internal static string CapturePoint(int x, int y)
         {
             Rectangle screen = Screen.PrimaryScreen.Bounds;
@@ -45,7 +43,6 @@ namespace CaltaNor.Library
         /// <summary>
         /// The text in a rectangle of the screen.
         /// </summary>
-        /// <returns>The text found.</returns>
         internal static string CaptureRectangle(int left, int right, int top, int bottom)
         {
             return ScreenText.Read(Rectangle.FromLTRB(left, top, right, bottom));
@@ -54,7 +51,6 @@ namespace CaltaNor.Library
         /// <summary>
         /// The text of the active window.
         /// </summary>
-        /// <returns>The text found.</returns>
         internal static string CaptureWindow()
         {
             Rectangle window = GetActiveWindowRectangle();
@@ -64,7 +60,6 @@ namespace CaltaNor.Library
         /// <summary>
         /// The text of the active window within a rectangle of the screen.
         /// </summary>
-        /// <returns>The text found.</returns>
         internal static string CaptureWindow(int left, int right, int top, int bottom)
         {
             return CaptureRectangle(left, right, top, bottom);
@@ -73,7 +68,6 @@ namespace CaltaNor.Library
         /// <summary>
         /// The full text of the active window.
         /// </summary>
-        /// <returns>The text found.</returns>
         internal static string CaptureWindowFullText()
         {
             Rectangle window = GetActiveWindowRectangle();
@@ -83,16 +77,14 @@ namespace CaltaNor.Library
         /// <summary>
         /// The full text of the active window within a rectangle of the screen.
         /// </summary>
-        /// <returns>The text found.</returns>
         internal static string CaptureWindowFullText(int left, int right, int top, int bottom)
         {
             return CaptureRectangle(left, right, top, bottom);
         }
 
         /// <summary>
-        /// The text of the active window, read by OCR.
+        /// The text of the active window, read by OCR; bool.FalseString when OCR cannot run.
         /// </summary>
-        /// <returns>The text found, or bool.FalseString when OCR cannot run.</returns>
         internal static string CaptureWindowOCR()
         {
             Rectangle window = GetActiveWindowRectangle();
@@ -100,9 +92,8 @@ namespace CaltaNor.Library
         }
 
         /// <summary>
-        /// The text in a rectangle of the screen, read by OCR.
+        /// The text in a rectangle of the screen, read by OCR; bool.FalseString when OCR cannot run.
         /// </summary>
-        /// <returns>The text found, or bool.FalseString when OCR cannot run.</returns>
         internal static string CaptureWindowOCR(int left, int right, int top, int bottom)
         {
             try
@@ -117,9 +108,9 @@ namespace CaltaNor.Library
         }
 
         /// <summary>
-        /// The text of the active window, read by document imaging OCR.
+        /// The text of the active window, read by document imaging OCR; bool.FalseString when OCR
+        /// cannot run.
         /// </summary>
-        /// <returns>The text found, or bool.FalseString when OCR cannot run.</returns>
         internal static string CaptureWindowOCRMODI()
         {
             Rectangle window = GetActiveWindowRectangle();
@@ -127,9 +118,9 @@ namespace CaltaNor.Library
         }
 
         /// <summary>
-        /// The text in a rectangle of the screen, read by document imaging OCR.
+        /// The text in a rectangle of the screen, read by document imaging OCR; bool.FalseString
+        /// when OCR cannot run.
         /// </summary>
-        /// <returns>The text found, or bool.FalseString when OCR cannot run.</returns>
         internal static string CaptureWindowOCRMODI(int left, int right, int top, int bottom)
         {
             return CaptureWindowOCR(left, right, top, bottom);
@@ -138,7 +129,6 @@ namespace CaltaNor.Library
         /// <summary>
         /// The text of the active window, read by OCR when the window text holds none.
         /// </summary>
-        /// <returns>The text found.</returns>
         internal static string CaptureWindowAutomatic()
         {
             Rectangle window = GetActiveWindowRectangle();
@@ -148,7 +138,6 @@ namespace CaltaNor.Library
         /// <summary>
         /// The text in a rectangle of the screen, read by OCR when the window text holds none.
         /// </summary>
-        /// <returns>The text found.</returns>
         internal static string CaptureWindowAutomatic(int left, int right, int top, int bottom)
         {
             string text = CaptureWindowFullText(left, right, top, bottom);
@@ -162,7 +151,6 @@ namespace CaltaNor.Library
         /// <summary>
         /// The rectangle of the active window on the screen.
         /// </summary>
-        /// <returns>The window's rectangle.</returns>
         private static Rectangle GetActiveWindowRectangle()
         {
             WindowsLibrary.RECT rc;
