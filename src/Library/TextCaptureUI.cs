@@ -53,8 +53,7 @@ namespace CaltaNor.Library
         /// </summary>
         internal static string CaptureWindow()
         {
-            Rectangle window = GetActiveWindowRectangle();
-            return CaptureWindow(window.Left, window.Right, window.Top, window.Bottom);
+            return CaptureActiveWindow(CaptureWindow);
         }
 
         /// <summary>
@@ -70,8 +69,7 @@ namespace CaltaNor.Library
         /// </summary>
         internal static string CaptureWindowFullText()
         {
-            Rectangle window = GetActiveWindowRectangle();
-            return CaptureWindowFullText(window.Left, window.Right, window.Top, window.Bottom);
+            return CaptureActiveWindow(CaptureWindowFullText);
         }
 
         /// <summary>
@@ -87,8 +85,7 @@ namespace CaltaNor.Library
         /// </summary>
         internal static string CaptureWindowOCR()
         {
-            Rectangle window = GetActiveWindowRectangle();
-            return CaptureWindowOCR(window.Left, window.Right, window.Top, window.Bottom);
+            return CaptureActiveWindow(CaptureWindowOCR);
         }
 
         /// <summary>
@@ -113,8 +110,7 @@ namespace CaltaNor.Library
         /// </summary>
         internal static string CaptureWindowOCRMODI()
         {
-            Rectangle window = GetActiveWindowRectangle();
-            return CaptureWindowOCRMODI(window.Left, window.Right, window.Top, window.Bottom);
+            return CaptureActiveWindow(CaptureWindowOCRMODI);
         }
 
         /// <summary>
@@ -131,8 +127,7 @@ namespace CaltaNor.Library
         /// </summary>
         internal static string CaptureWindowAutomatic()
         {
-            Rectangle window = GetActiveWindowRectangle();
-            return CaptureWindowAutomatic(window.Left, window.Right, window.Top, window.Bottom);
+            return CaptureActiveWindow(CaptureWindowAutomatic);
         }
 
         /// <summary>
@@ -149,16 +144,17 @@ namespace CaltaNor.Library
         }
 
         /// <summary>
-        /// The rectangle of the active window on the screen.
+        /// Capture the rectangle of the active window on the screen.
         /// </summary>
-        private static Rectangle GetActiveWindowRectangle()
+        /// <param name="capture">The capture, with (left, right, top, bottom).</param>
+        private static string CaptureActiveWindow(Func<int, int, int, int, string> capture)
         {
             WindowsLibrary.RECT rc;
             if (SafeNativeMethods.GetWindowRect(new IntPtr(GetActiveWindowHnd()), out rc) == 0)
             {
                 WindowsLibrary.CheckLastWin32Error();
             }
-            return Rectangle.FromLTRB(rc.Left, rc.Top, rc.Right, rc.Bottom);
+            return capture(rc.Left, rc.Right, rc.Top, rc.Bottom);
         }
 
         #endregion
