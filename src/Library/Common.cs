@@ -70,7 +70,7 @@ namespace CaltaNor.Library
             GlobalVariables.HotKeyModifier = Settings.Default.HotKeyModifier;
             GlobalVariables.HotKeyVirtualKey = Settings.Default.HotKeyVirtualKey;
 
-            XElement system = XDocument.Load(BusinessSystemsFile).Root.Elements("BusinessSystem")
+            XElement system = LoadBusinessSystems()
                 .FirstOrDefault(e => (string)e.Attribute("Name") == Settings.Default.MyBusinessSystem);
             GlobalVariables.BusinessSystemSetting = system == null ? string.Empty : system.ToString();
         }
@@ -91,8 +91,16 @@ namespace CaltaNor.Library
         /// <returns>The names, in the order of the file.</returns>
         internal static string[] GetBusinessSystemNames()
         {
-            return XDocument.Load(BusinessSystemsFile).Root.Elements("BusinessSystem")
-                .Select(e => (string)e.Attribute("Name")).ToArray();
+            return LoadBusinessSystems().Select(e => (string)e.Attribute("Name")).ToArray();
+        }
+
+        /// <summary>
+        /// The business systems of the data file.
+        /// </summary>
+        /// <returns>One element for each business system.</returns>
+        private static IEnumerable<XElement> LoadBusinessSystems()
+        {
+            return XDocument.Load(BusinessSystemsFile).Root.Elements("BusinessSystem");
         }
 
         /// <summary>
