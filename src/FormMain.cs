@@ -174,8 +174,10 @@ namespace CaltaNor
                 // true while the dialog is open and is cleared and saved only after it closes.
                 Settings.Default.Upgrade();
                 Settings.Default.RunOnce = true;
-                FormUserSettings frm = new FormUserSettings();
-                frm.ShowDialog();
+                using (FormUserSettings frm = new FormUserSettings())
+                {
+                    frm.ShowDialog();
+                }
                 Settings.Default.RunOnce = false;
                 Settings.Default.Save();
 
@@ -222,8 +224,10 @@ namespace CaltaNor
         /// </summary>
         private void ShowSettings()
         {
-            FormUserSettings frm = new FormUserSettings();
-            frm.ShowDialog(this);
+            using (FormUserSettings frm = new FormUserSettings())
+            {
+                frm.ShowDialog(this);
+            }
             // The hot key may have changed in the dialog, so the tray text is rebuilt.
             this.notifyIconTaskBar.Text = Common.AssemblyTitle + " ( " + Common.GetHotKeyString() + " ) ";
         }
@@ -392,8 +396,10 @@ namespace CaltaNor
                     // opens.
                     if (GlobalVariables.TextCaptureItem.Items.Count > 1) 
                     {
-                        frmSelect = new FormItemSelection();
-                        frmSelect.ShowDialog(this);
+                        using (frmSelect = new FormItemSelection())
+                        {
+                            frmSelect.ShowDialog(this);
+                        }
                     }
                     else if (GlobalVariables.TextCaptureItem.Items.Count == 1) 
                     { 
@@ -415,12 +421,12 @@ namespace CaltaNor
                             // includes them.
                             string url = "http://www.partsvendor.example/gsearch.aspx?type=hollander&Hollander=1&q={i}&system={s}";
 
-                            url = url.Replace("{i}", HttpUtility.UrlPathEncode(SelectedItem));
-                            url = url.Replace("{y}", HttpUtility.UrlPathEncode(GlobalVariables.TextCaptureItem.Year));
-                            url = url.Replace("{m}", HttpUtility.UrlPathEncode(GlobalVariables.TextCaptureItem.Make));
-                            url = url.Replace("{o}", HttpUtility.UrlPathEncode(GlobalVariables.TextCaptureItem.Model));
-                            url = url.Replace("{t}", HttpUtility.UrlPathEncode(GlobalVariables.TextCaptureItem.PartType));
-                            url = url.Replace("{s}", HttpUtility.UrlPathEncode(GlobalVariables.TextCaptureItem.System));
+                            url = url.Replace("{i}", HttpUtility.UrlEncode(SelectedItem));
+                            url = url.Replace("{y}", HttpUtility.UrlEncode(GlobalVariables.TextCaptureItem.Year));
+                            url = url.Replace("{m}", HttpUtility.UrlEncode(GlobalVariables.TextCaptureItem.Make));
+                            url = url.Replace("{o}", HttpUtility.UrlEncode(GlobalVariables.TextCaptureItem.Model));
+                            url = url.Replace("{t}", HttpUtility.UrlEncode(GlobalVariables.TextCaptureItem.PartType));
+                            url = url.Replace("{s}", HttpUtility.UrlEncode(GlobalVariables.TextCaptureItem.System));
 
                             System.Diagnostics.Process.Start(url);
                             string message = string.Format(CultureInfo.CurrentCulture, 
