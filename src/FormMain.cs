@@ -522,10 +522,10 @@ namespace CaltaNor
                     // the method chosen in the settings.
                     switch(TCS.Type.ToUpper(CultureInfo.CurrentCulture))
                     {
-                        case "P":
+                        case TextCaptureTypes.POINT:
                             textData = TextCaptureUI.CapturePoint(TCS.Left, TCS.Top);
                             break;
-                        case "A":
+                        case TextCaptureTypes.AREA:
                             textData = TextCaptureUI.CaptureRectangle(TCS.Left, TCS.Right, TCS.Top, TCS.Bottom);
                             break;
                         default:
