@@ -389,14 +389,13 @@ namespace CaltaNor
                 // Display Item Selection Dialog
                 if (!Common.IsTextCaptureItemEmpty(GlobalVariables.TextCaptureItem))
                 {
-                    FormItemSelection frmSelect;
                     // With more than one item the user picks from a dialog, and with exactly one
                     // it is chosen automatically. With none, the not-found message is shown. If
                     // the dialog closes with no choice, SelectedItem stays empty and no browser
                     // opens.
                     if (GlobalVariables.TextCaptureItem.Items.Count > 1) 
                     {
-                        using (frmSelect = new FormItemSelection())
+                        using (FormItemSelection frmSelect = new FormItemSelection())
                         {
                             frmSelect.ShowDialog(this);
                         }
