@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace CaltaNor.Library
 {
@@ -54,8 +55,8 @@ namespace CaltaNor.Library
 
                 // Both sides are compared after passing through Common.GetStringValue, but the raw
                 // Model is returned, not the converted value.
-                if (carmake.ToUpper(global::System.Globalization.CultureInfo.CurrentCulture)
-                    == model.ToUpper(global::System.Globalization.CultureInfo.CurrentCulture))
+                if (carmake.ToUpper(CultureInfo.CurrentCulture)
+                    == model.ToUpper(CultureInfo.CurrentCulture))
                     return string.Empty;
                 else
                     return Model;
